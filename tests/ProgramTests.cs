@@ -10,8 +10,17 @@ namespace NsisStringFormat.Tests
     {
         private static (int ExitCode, string Output, string Text) Run(string flag, string text, string values)
         {
+            // A null text leaves no file at the path.
             string path = Path.GetTempFileName();
-            File.WriteAllText(path, text);
+            if (text == null)
+            {
+                File.Delete(path);
+            }
+            else
+            {
+                File.WriteAllText(path, text);
+            }
+
             ProcessStartInfo start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
             start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "NsisStringFormat.dll"));
             start.ArgumentList.Add(flag + "§" + path + "§" + values);
@@ -21,7 +30,7 @@ namespace NsisStringFormat.Tests
                 process.StandardInput.Close();
                 string output = process.StandardOutput.ReadToEnd();
                 process.WaitForExit();
-                string result = File.ReadAllText(path);
+                string result = text == null ? null : File.ReadAllText(path);
                 File.Delete(path);
                 return (process.ExitCode, output, result);
             }
@@ -54,7 +63,7 @@ namespace NsisStringFormat.Tests
             string errorLog = Path.Combine(AppContext.BaseDirectory, "NsisStringFormatErro.txt");
             File.Delete(errorLog);
 
-            Run("Y", "{1}", "MyApp");
+            Run("Y", null, "MyApp");
 
             Assert.Contains("Ocorreu um erro ao formatar arquivo", File.ReadAllText(errorLog));
         }
